@@ -162,7 +162,7 @@ namespace AddictionFree.Helpers
 
             if (isRead)
             {
-                var shouldRefreshLocal = GetLocalRefreshStartDate(dataManager, readDate);
+                var shouldRefreshLocal = GetLocalRefreshStartDate(dataManager, readDate.ToLocalTime());
                 shouldRefresh = DateTime.Now >= shouldRefreshLocal;
             }
 
