@@ -25,8 +25,8 @@ namespace AddictionFree.Droid
 			SetContentView(Resource.Layout.Main);
 
 			// Each button sets the app language before the quiz prompt appears.
-			FindViewById<Button>(Resource.Id.twoTwoThreeButton).Click += (o, e) => LanguageButtonClicked(AppLanguageEnum.FA);
-			FindViewById<Button>(Resource.Id.envelopeButton).Click += (o, e) => LanguageButtonClicked(AppLanguageEnum.EN);
+			FindViewById<Button>(Resource.Id.twoTwoThreeButton).Click += (o, e) => LanguageButtonClicked(AppLanguageEnum.Arabic);
+			FindViewById<Button>(Resource.Id.envelopeButton).Click += (o, e) => LanguageButtonClicked(AppLanguageEnum.English);
 
 			var typeface = Typeface.CreateFromAsset(Assets, Constants.Fonts.MainTitle);
 			FindViewById<TextView>(Resource.Id.title).SetTypeface(typeface, TypefaceStyle.Normal);

@@ -64,6 +64,7 @@ namespace AddictionFree.Droid
 				var value = (int)e.Animation.AnimatedValue;
 				resultTextView.Text = GetResultString(value);
 			};
+			animator.AddListener(new CustomAnimatorListener(this, resultTextView));
 			animator.Start();
 		}
 
@@ -71,9 +72,9 @@ namespace AddictionFree.Droid
 		{
 			// Re-reads the language on each animation frame.
 			var language = LanguageHelper.InitializeCurrentLanguage(this);
-			if (language.Language == AppLanguageEnum.FA)
+			if (language.Language == AppLanguageEnum.Arabic)
 			{
-				// Persian puts the percent sign first and uses digits from NumbersHelper; English
+				// Arabic puts the percent sign first and uses digits from NumbersHelper; English
 				// gives e.g. "40%".
 				return $"٪{NumbersHelper.TranslateNumber(value)}";
 			}

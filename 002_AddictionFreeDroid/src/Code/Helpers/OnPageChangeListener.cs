@@ -16,7 +16,7 @@ namespace AddictionFree.Droid.Code.Helpers
 
         private readonly ImageView[] dots;
 
-        private readonly Resources resources;
+        private readonly Android.Content.Res.Resources resources;
 
         private readonly Button continueButton;
 
@@ -24,7 +24,7 @@ namespace AddictionFree.Droid.Code.Helpers
         /// Expects dots to have at least as many entries as pages, with dot i belonging to page i.
         /// </summary>
         public OnPageChangeListener(IntroPage[] pages, ImageView[] dots,
-                                    Resources resources, Button continueButton)
+                                    Android.Content.Res.Resources resources, Button continueButton)
         {
             this.pages = pages;
             this.dots = dots;

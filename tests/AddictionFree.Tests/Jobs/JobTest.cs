@@ -1,0 +1,22 @@
+using System;
+using System.IO;
+using AddictionFree.Droid.Code.Helpers;
+using AddictionFree.Model;
+using Android.Host;
+using Android.Widget;
+
+namespace AddictionFree.Tests.Jobs
+{
+    public abstract class JobTest : IDisposable
+    {
+        protected readonly Device Device = new Device(Path.Combine(Path.GetTempPath(), "addictionfree-tests", Guid.NewGuid().ToString("N")));
+
+        protected IDataManager Data => Device.Run(() => DataManager.GetInstance(null));
+
+        protected string Text(string path) => Device.Run(() => ((TextView)Device.Find(path)).Text);
+
+        protected string TopName => Device.Top?.GetType().Name;
+
+        public void Dispose() => Device.Dispose();
+    }
+}

@@ -1,0 +1,21 @@
+using Xunit;
+
+namespace AddictionFree.Tests.Jobs
+{
+    public class LaunchTests : JobTest
+    {
+        [Fact]
+        public void FirstLaunchAsksLanguageThenOffersTheQuizAndNoLeadsToTheFirstIntroQuestion()
+        {
+            Device.Launch();
+            Assert.Equal("MainActivity", TopName);
+
+            Device.Tap("envelopeButton");
+            Assert.Contains("positive Button \"Yes\"", Device.Screen());
+
+            Device.Tap("negative");
+            Assert.Equal("IntroQuestionActivity", TopName);
+            Assert.Equal(Resources.Intro.ResourceManager.GetString("QuestionTitle1"), Text("title"));
+        }
+    }
+}
