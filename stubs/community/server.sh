@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 DATA=${COMMUNITY_DATA:-.data}
 case "${1:-start}" in
   start)
-    "$0" stop
+    "./${0##*/}" stop
     [ -x node_modules/.bin/azurite-blob ] || npm ci --no-audit --no-fund --silent
     rm -rf "$DATA" && mkdir -p "$DATA"
     node_modules/.bin/azurite-blob --blobHost 127.0.0.1 --blobPort 10000 --location "$DATA" --silent --disableTelemetry >/dev/null 2>&1 &

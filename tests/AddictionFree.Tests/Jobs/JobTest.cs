@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using AddictionFree.Droid.Code.Helpers;
 using AddictionFree.Model;
@@ -17,6 +18,10 @@ namespace AddictionFree.Tests.Jobs
 
         protected string TopName => Device.Top?.GetType().Name;
 
-        public void Dispose() => Device.Dispose();
+        public void Dispose()
+        {
+            Device.Dispose();
+            CultureInfo.DefaultThreadCurrentUICulture = null;
+        }
     }
 }

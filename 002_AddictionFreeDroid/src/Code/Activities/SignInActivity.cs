@@ -36,7 +36,7 @@ namespace AddictionFree.Droid.Code.Activities
                 bool signInSucceeded = await ServerMock.SignIn(username, password);
                 if (!signInSucceeded)
                 {
-                    AndroidHelpers.DisplayPopup(this, "لم بتم العثور على الحساب", "يرجى التأكد من اسم المستخدم و كلمة السر");
+                    AndroidHelpers.DisplayPopup(this, "لم يتم العثور على الحساب", "يرجى التأكد من اسم المستخدم و كلمة السر");
                 }
                 else
                 {

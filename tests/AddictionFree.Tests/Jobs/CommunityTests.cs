@@ -1,0 +1,73 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using AddictionFree.Model;
+using AddictionFree.Resources;
+using Android.Views;
+using Xunit;
+
+namespace AddictionFree.Tests.Jobs
+{
+    public class CommunityTests : JobTest
+    {
+        const string EndpointSetting = "ADDICTIONFREE_COMMUNITY_ENDPOINT";
+
+        [Fact]
+        public void HomeShowsTheSeededPostAndTheNextOneAfterTheDailyRefresh()
+        {
+            Device.Start("HomeActivity");
+            Device.Tap("communityButton");
+            Assert.Equal("Ninety days today", Text("Community_Title"));
+            Assert.StartsWith("I never thought", Text("Community_Message"));
+            Assert.Equal(ViewStates.Gone, Device.Find("Community_ImageContainer").Visibility);
+
+            Device.Back();
+            Data.SaveDate(Constants.DataKeyNames.ReadingVariables.CommunityReadDate, DateTime.UtcNow.AddDays(-2));
+            Device.Tap("communityButton");
+            Assert.Equal("The view from my morning walk", Text("Community_Title"));
+            Assert.Contains("Community_ImageContainer ImageView image=bitmap 8x6", Device.Screen());
+            Assert.Equal(1, Data.GetInt(Constants.DataKeyNames.ReadingVariables.CommunityIndex));
+        }
+
+        [Fact]
+        public void DoubleTapZoomsTheFullScreenImageAroundTheTapAndASecondOneFitsItAgain()
+        {
+            Device.Start("CommunityActivity");
+            Device.Tap("Community_ImageContainer");
+            Assert.Equal("FullScreenImageActivity", TopName);
+
+            Device.DoubleTap("FullScreenImg_Image");
+            Assert.Contains("FullScreenImg_Image ScaleImageView image=bitmap 8x6 scale=405x405 at -1080,-255", Device.Screen());
+            Device.DoubleTap("FullScreenImg_Image");
+            Assert.Contains("FullScreenImg_Image ScaleImageView image=bitmap 8x6 scale=135x135 at 0,555", Device.Screen());
+        }
+
+        [Fact]
+        public void ServerDownShowsTheConnectionMessageAndClosesTheScreen()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var endpoint = Environment.GetEnvironmentVariable(EndpointSetting);
+            Environment.SetEnvironmentVariable(EndpointSetting, $"http://127.0.0.1:{port}/devstoreaccount1/approved?");
+            try
+            {
+                Device.Start("HomeActivity");
+                Device.Tap("communityButton");
+                for (var i = 0; i < 40 && TopName == "CommunityActivity"; i++)
+                {
+                    Device.Wait(1);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(EndpointSetting, endpoint);
+            }
+
+            Assert.Equal("HomeActivity", TopName);
+            Assert.Equal(Misc.ConnectionErrorMessage, Device.Toasts.Last());
+        }
+    }
+}
