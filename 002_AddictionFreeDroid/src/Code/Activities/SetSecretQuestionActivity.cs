@@ -46,7 +46,7 @@ namespace AddictionFree.Droid.Code.Activities
                 var answer = answerText.Text.Trim();
                 if (answer.Length == 0)
                 {
-                    Toast.MakeText(this, SettingsResources.SecretQuestion_AnswerHint, ToastLength.Long).Show();
+                    this.ShowMessage(SettingsResources.SecretQuestion_AnswerHint);
                     return;
                 }
 

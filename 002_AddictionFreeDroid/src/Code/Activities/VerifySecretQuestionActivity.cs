@@ -39,7 +39,7 @@ namespace AddictionFree.Droid.Code.Activities
                 }
                 else
                 {
-                    Toast.MakeText(this, SettingsResources.SecretQuestion_WrongAnswer, ToastLength.Long).Show();
+                    this.ShowMessage(SettingsResources.SecretQuestion_WrongAnswer);
                 }
             };
         }
