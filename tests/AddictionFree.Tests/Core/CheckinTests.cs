@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using AddictionFree.Helpers;
 using AddictionFree.Model;
 using AddictionFree.Resources;
@@ -10,7 +9,7 @@ namespace AddictionFree.Tests.Core
 {
     public class CheckinTests
     {
-        private static readonly AppLanguage English = new AppLanguage(AppLanguageEnum.English, "en", "English", false);
+        private static readonly AppLanguage English = Languages.Of("en");
 
         private readonly MemoryDataManager data = new MemoryDataManager();
 
@@ -44,18 +43,11 @@ namespace AddictionFree.Tests.Core
             var slot = DateTime.Now.AddMinutes(minutesToSlot);
             RemindersHelper.SaveTime(data, slot.Hour, slot.Minute);
             data.SaveDate(Keys.LastCheckinDateTime, DateTime.UtcNow);
-            var language = culture == "ar" ? new AppLanguage(AppLanguageEnum.Arabic, "ar", "عربي", true) : English;
-            var saved = CultureInfo.CurrentUICulture;
-            CultureInfo.CurrentUICulture = new CultureInfo(culture);
-            try
+            Languages.In(culture, language =>
             {
                 Assert.False(new CheckinHelper(data, data).IsCheckinEnabled(language, out var text));
                 Assert.Equal(HomeResources.DisabledCheckin_Message + " " + hours, text);
-            }
-            finally
-            {
-                CultureInfo.CurrentUICulture = saved;
-            }
+            });
         }
 
         [Theory]

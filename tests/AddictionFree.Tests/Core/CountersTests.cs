@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Text.RegularExpressions;
 using AddictionFree.Helpers;
 using AddictionFree.Model;
@@ -90,18 +89,11 @@ namespace AddictionFree.Tests.Core
         [InlineData(11, "ar", "١١ {Day}")]
         public void CounterTextFollowsTheLanguage(double days, string culture, string expected)
         {
-            var saved = CultureInfo.CurrentUICulture;
-            CultureInfo.CurrentUICulture = new CultureInfo(culture);
-            try
+            Languages.In(culture, language =>
             {
-                var language = new AppLanguage(culture == "ar" ? AppLanguageEnum.Arabic : AppLanguageEnum.English, culture, culture, culture == "ar");
                 expected = Regex.Replace(expected, @"\{(\w+)\}", m => Misc.ResourceManager.GetString(m.Groups[1].Value));
                 Assert.Equal(expected, CountersHelper.GetCounterText(days, language));
-            }
-            finally
-            {
-                CultureInfo.CurrentUICulture = saved;
-            }
+            });
         }
     }
 }
