@@ -27,8 +27,8 @@ namespace AddictionFree.Helpers
         public async Task<CommunityPost> GetTodayPost(bool shouldRefresh)
         {
             int count;
-            // A count blob that does not parse gives null instead of a post.
-            if (!int.TryParse(await this.container.GetBlockBlobReference(Constants.Community.CountBlobName).DownloadTextAsync(), out count))
+            // A count blob that does not parse, or a count of zero, gives null instead of a post.
+            if (!int.TryParse(await this.container.GetBlockBlobReference(Constants.Community.CountBlobName).DownloadTextAsync(), out count) || count == 0)
             {
                 return null;
             }
@@ -42,7 +42,7 @@ namespace AddictionFree.Helpers
             }
 
             // Wraps the stored counter over the current count, e.g. index 12 with 5 posts reads
-            // blob 2; a count of zero throws here.
+            // blob 2.
             index = index % count;
 
             return JsonConvert.DeserializeObject<CommunityPost>(await container.GetBlockBlobReference(index.ToString()).DownloadTextAsync());

@@ -2,9 +2,13 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
+using AddictionFree.Helpers;
 using AddictionFree.Model;
 using AddictionFree.Resources;
 using Android.Views;
+using Microsoft.WindowsAzure.Storage;
+using Microsoft.WindowsAzure.Storage.Blob;
 using Xunit;
 
 namespace AddictionFree.Tests.Jobs
@@ -41,6 +45,24 @@ namespace AddictionFree.Tests.Jobs
             Assert.Contains("FullScreenImg_Image ScaleImageView image=bitmap 8x6 scale=405x405 at -1080,-255", Device.Screen());
             Device.DoubleTap("FullScreenImg_Image");
             Assert.Contains("FullScreenImg_Image ScaleImageView image=bitmap 8x6 scale=135x135 at 0,555", Device.Screen());
+        }
+
+        [Fact]
+        public async Task AContainerWithNoApprovedPostsGivesNoPost()
+        {
+            var container = CloudStorageAccount.Parse("UseDevelopmentStorage=true").CreateCloudBlobClient().GetContainerReference("empty");
+            await container.CreateIfNotExistsAsync(BlobContainerPublicAccessType.Blob, null, null);
+            await container.GetBlockBlobReference(Constants.Community.CountBlobName).UploadTextAsync("0");
+            var endpoint = Environment.GetEnvironmentVariable(EndpointSetting);
+            Environment.SetEnvironmentVariable(EndpointSetting, endpoint.Replace("/approved?", "/empty?"));
+            try
+            {
+                Assert.Null(await new CommunityHelper(string.Empty, Data).GetTodayPost(true));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(EndpointSetting, endpoint);
+            }
         }
 
         [Fact]
