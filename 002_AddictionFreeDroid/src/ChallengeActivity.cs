@@ -300,6 +300,7 @@ namespace AddictionFree.Droid
 			// screen.
 			if (remainingTime.TotalMinutes<1)
 			{
+				timer.Cancel();
 				Intent intent = new Intent(this, typeof(ChallengeCelebrationActivity));
 				StartActivity(intent);
 				Finish();

@@ -63,8 +63,8 @@ namespace AddictionFree.Droid
 		public void NoButton_Click()
 		{
 			// The % applies before the + 1, so the result stays in 1..N. With N = 4, bgIndex 3
-			// becomes 1 and bgIndex 1 becomes 3.
-			bgIndex = (bgIndex + 1) % Constants.Counts.TemptedBackgrounds + 1;
+			// becomes 4 and bgIndex 4 becomes 1.
+			bgIndex = bgIndex % Constants.Counts.TemptedBackgrounds + 1;
 			SetBackground();
 
 			// Each suggestion is shown at most once, cycling from the random start. After all have

@@ -66,6 +66,9 @@ namespace AddictionFree.Tests.Jobs
             Assert.Equal(SettingsResources.Passcode_SetCode, Text("titleTextView"));
             Code("1234");
             Assert.Equal(SettingsResources.Passcode_ConfirmCode, Text("titleTextView"));
+            Device.Back();
+            Assert.Equal("", Text("passcodeTextView"));
+            Code("1234");
             Code("1234");
             Assert.Equal("SetSecretQuestionActivity", TopName);
             Device.Tap("secretQuestionTextView");
@@ -180,10 +183,12 @@ namespace AddictionFree.Tests.Jobs
             Assert.Single(Device.Stack);
         }
 
-        [Fact]
-        public void ResetClearsAllDataAndShowsTheFirstScreen()
+        [Theory]
+        [InlineData(null)]
+        [InlineData("1234")]
+        public void ResetClearsAllDataAndShowsTheFirstScreen(string passcode)
         {
-            OpenSettings(passcode: "1234");
+            OpenSettings(passcode: passcode);
 
             Device.Tap("resetButton");
             Assert.Contains($"\"{SettingsResources.Reset}\" message \"{SettingsResources.ResetMessage}\"", Device.Screen());
@@ -235,17 +240,21 @@ namespace AddictionFree.Tests.Jobs
             RemindersHelper.SaveTime(Data, 7, 30);
             Device.Menu(ToolbarTitles.Settings);
             Assert.True(Checked("reminderCheckBox"));
+            Assert.Equal("07:30", Text("reminderTextView"));
+            Assert.True(Shown("reminderTextView"));
 
             Device.Tap("reminderCheckBox");
             RemindersHelper.GetTime(Data, out var hour, out var minute);
             Assert.Equal((-1, -1), (hour, minute));
             Assert.False(Checked("reminderCheckBox"));
+            Assert.False(Shown("reminderTextView"));
             Assert.Empty(Device.Alarms);
 
             Device.Tap("reminderCheckBox");
             RemindersHelper.GetTime(Data, out hour, out minute);
             Assert.Equal((20, 0), (hour, minute));
             Assert.True(Checked("reminderCheckBox"));
+            Assert.Equal("20:00", Text("reminderTextView"));
             var trigger = DateTimeOffset.FromUnixTimeMilliseconds(Assert.Single(Device.Alarms).TriggerAtMillis).LocalDateTime;
             Assert.Equal((20, 0), (trigger.Hour, trigger.Minute));
         }

@@ -174,7 +174,7 @@ namespace AddictionFree.Droid.Code.Activities
         void AfterTextChanged()
         {
             // Codes are exactly four digits; checks run when the fourth digit arrives, and a wrong
-            // code clears input so a fifth digit is never reached.
+            // code or a next step clears input so a fifth digit is never reached.
             if (currentCode.Length < 4)
             {
                 return;
@@ -188,6 +188,8 @@ namespace AddictionFree.Droid.Code.Activities
                 intent.PutExtra(Constants.ParameterNames.Passcode, currentCode);
                 intent.PutExtra(Constants.ParameterNames.PasscodeOperation, ConfirmPasscodeOperation);
                 StartActivityForResult(intent, confirmPasscodeRequestCode);
+                passcodeTextView.Text = string.Empty;
+                currentCode = string.Empty;
             }
             else if (passcodeOperation == RemovePasscodeOperation)
             {
@@ -214,6 +216,8 @@ namespace AddictionFree.Droid.Code.Activities
                     Intent intent = new Intent(this, typeof(SetSecretQuestionActivity));
                     intent.PutExtra(Constants.ParameterNames.Passcode, passcode);
                     StartActivityForResult(intent, confirmPasscodeRequestCode);
+                    passcodeTextView.Text = string.Empty;
+                    currentCode = string.Empty;
                 }
                 else
                 {
@@ -226,6 +230,8 @@ namespace AddictionFree.Droid.Code.Activities
                 intent.PutExtra(Constants.ParameterNames.Passcode, currentCode);
                 intent.PutExtra(Constants.ParameterNames.PasscodeOperation, ConfirmNewPasscodeOperation);
                 StartActivityForResult(intent, confirmPasscodeRequestCode);
+                passcodeTextView.Text = string.Empty;
+                currentCode = string.Empty;
             }
             else if (passcodeOperation == ConfirmNewPasscodeOperation)
             {

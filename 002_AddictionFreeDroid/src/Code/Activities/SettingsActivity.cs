@@ -175,7 +175,8 @@ namespace AddictionFree.Droid.Code.Activities
         {
             if (reminderHourOfDay != -1)
             {
-                reminderTextView.Visibility = ViewStates.Gone;
+                reminderTextView.Text = RemindersHelper.GetDisplayTime(reminderHourOfDay, reminderMinute);
+                reminderTextView.Visibility = ViewStates.Visible;
             }
             else
             {
@@ -261,8 +262,7 @@ namespace AddictionFree.Droid.Code.Activities
             reminderCheckBox.Checked = reminderHourOfDay != -1;
 
             Button resetButton = FindViewById<Button>(Resource.Id.resetButton);
-            // Reset is enabled only while a passcode is stored.
-            resetButton.Enabled = passcodeApplied;
+            resetButton.Enabled = true;
         }
     }
 

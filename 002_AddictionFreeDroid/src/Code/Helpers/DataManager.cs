@@ -86,9 +86,9 @@ namespace AddictionFree.Droid.Code.Helpers
 
         public void PutDouble(string key, double value)
         {
-            // Stored as text because shared preferences have no double type; the current culture
-            // formats it, so "1.5" may be written as "1,5".
-            editor.PutString(key, value.ToString());
+            // Stored as text because shared preferences have no double type; the invariant culture
+            // formats it, so it reads back the same whatever the device's culture.
+            editor.PutString(key, value.ToString(CultureInfo.InvariantCulture));
             editor.Apply();
         }
 
@@ -98,7 +98,7 @@ namespace AddictionFree.Droid.Code.Helpers
             try
             {
                 // Missing keys parse as "0"; unparsable text is logged and yields 0.
-                value = double.Parse(prefs.GetString(key, "0"));
+                value = double.Parse(prefs.GetString(key, "0"), CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
