@@ -51,7 +51,7 @@ namespace AddictionFree.Droid
                 return false;
             }
             else if (dataManager.TryGetDuration(Constants.DataKeyNames.Challenges.Duration, out TimeSpan duration)
-                     && DaetTimeReader.TryGetDate(dataManager, Constants.DataKeyNames.Challenges.StartDate, out DateTime startDate))
+                     && DateTimeReader.TryGetDate(dataManager, Constants.DataKeyNames.Challenges.StartDate, out DateTime startDate))
             {
                 if (IsChallengeCompleted(duration, startDate))
                 {

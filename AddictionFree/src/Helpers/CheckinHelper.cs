@@ -29,11 +29,11 @@ namespace AddictionFree.Helpers
             DateTime lastCheckinDate;
             // A missing date is treated as a check-in just now, so the button stays off until the
             // next slot.
-            if (!DaetTimeReader.TryGetDate(dataManager, Constants.DataKeyNames.Progress.LastCheckinDateTime, out lastCheckinDate))
+            if (!DateTimeReader.TryGetDate(dataManager, Constants.DataKeyNames.Progress.LastCheckinDateTime, out lastCheckinDate))
             {
                 logger.Error(CheckinButton, "Last checkin date time is not set!");
                 lastCheckinDate = DateTime.UtcNow;
-                DaetTimeReader.SaveDate(dataManager, Constants.DataKeyNames.Progress.LastCheckinDateTime, lastCheckinDate, true);
+                DateTimeReader.SaveDate(dataManager, Constants.DataKeyNames.Progress.LastCheckinDateTime, lastCheckinDate, true);
             }
 
             // Stored in UTC; slot arithmetic is on local wall-clock time.

@@ -71,13 +71,13 @@ namespace AddictionFree.Helpers
 
         public static void SetReadDate(IDataManager dataManager)
         {
-            DaetTimeReader.SaveDate(dataManager, Constants.DataKeyNames.ReadingVariables.CommunityReadDate, DateTime.UtcNow, true);
+            DateTimeReader.SaveDate(dataManager, Constants.DataKeyNames.ReadingVariables.CommunityReadDate, DateTime.UtcNow, true);
         }
 
         private static bool IsReadDateSet(IDataManager dataManager)
         {
             DateTime d;
-            return DaetTimeReader.TryGetDate(dataManager, Constants.DataKeyNames.ReadingVariables.CommunityReadDate, out d);
+            return DateTimeReader.TryGetDate(dataManager, Constants.DataKeyNames.ReadingVariables.CommunityReadDate, out d);
         }
     }
 }

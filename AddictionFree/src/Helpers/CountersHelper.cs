@@ -58,14 +58,14 @@ namespace AddictionFree.Helpers
         {
             DateTime startDateTime;
             // First call starts the clock now and stores it.
-            if (!DaetTimeReader.TryGetDate(dataManager, Constants.DataKeyNames.Progress.StartDateTime, out startDateTime))
+            if (!DateTimeReader.TryGetDate(dataManager, Constants.DataKeyNames.Progress.StartDateTime, out startDateTime))
             {
                 startDateTime = DateTime.UtcNow;
-                DaetTimeReader.SaveDate(dataManager, Constants.DataKeyNames.Progress.StartDateTime, startDateTime, true);
+                DateTimeReader.SaveDate(dataManager, Constants.DataKeyNames.Progress.StartDateTime, startDateTime, true);
             }
 
             DateTime reportedPDate;
-            if (DaetTimeReader.TryGetDate(dataManager, Constants.DataKeyNames.Progress.PLastDateTime, out reportedPDate))
+            if (DateTimeReader.TryGetDate(dataManager, Constants.DataKeyNames.Progress.PLastDateTime, out reportedPDate))
             {
                 // A reported date resets the streak start; otherwise the streak runs from the
                 // start date.
@@ -98,7 +98,7 @@ namespace AddictionFree.Helpers
         {
             var reportedPDate = DateTime.UtcNow - TimeSpan.FromDays(value);
 
-            DaetTimeReader.SaveDate(dataManager, Constants.DataKeyNames.Progress.PLastDateTime, reportedPDate, true);
+            DateTimeReader.SaveDate(dataManager, Constants.DataKeyNames.Progress.PLastDateTime, reportedPDate, true);
             dataManager.PutDouble(Constants.DataKeyNames.Progress.BestStreakCount, value);
             dataManager.Remove(Constants.DataKeyNames.Progress.BadDaysCount);
         }

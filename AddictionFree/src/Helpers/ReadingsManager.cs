@@ -56,27 +56,27 @@ namespace AddictionFree.Helpers
 
         public static void SetPFactRead(IDataManager dataManager)
         {
-            DaetTimeReader.SaveDate(dataManager, Constants.DataKeyNames.ReadingVariables.PFactReadDate, DateTime.UtcNow, true);
+            DateTimeReader.SaveDate(dataManager, Constants.DataKeyNames.ReadingVariables.PFactReadDate, DateTime.UtcNow, true);
         }
 
         public static void SetProgressMessageRead(IDataManager dataManager)
         {
-            DaetTimeReader.SaveDate(dataManager, Constants.DataKeyNames.ReadingVariables.ProgressMessageReadDate, DateTime.UtcNow, true);
+            DateTimeReader.SaveDate(dataManager, Constants.DataKeyNames.ReadingVariables.ProgressMessageReadDate, DateTime.UtcNow, true);
         }
 
         public static void SetExerciseRead(IDataManager dataManager)
         {
-            DaetTimeReader.SaveDate(dataManager, Constants.DataKeyNames.ReadingVariables.ExerciseReadDate, DateTime.UtcNow, true);
+            DateTimeReader.SaveDate(dataManager, Constants.DataKeyNames.ReadingVariables.ExerciseReadDate, DateTime.UtcNow, true);
         }
 
         public static void SetQuoteRead(IDataManager dataManager)
         {
-            DaetTimeReader.SaveDate(dataManager, Constants.DataKeyNames.ReadingVariables.QuoteReadDate, DateTime.UtcNow, true);
+            DateTimeReader.SaveDate(dataManager, Constants.DataKeyNames.ReadingVariables.QuoteReadDate, DateTime.UtcNow, true);
         }
 
         public static void SetChooseLifeRead(IDataManager dataManager)
         {
-            DaetTimeReader.SaveDate(dataManager, Constants.DataKeyNames.ReadingVariables.ChooseLifeReadDate, DateTime.UtcNow, true);
+            DateTimeReader.SaveDate(dataManager, Constants.DataKeyNames.ReadingVariables.ChooseLifeReadDate, DateTime.UtcNow, true);
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace AddictionFree.Helpers
         public static bool ShouldRefresh(IDataManager dataManager, string readDateKeyName)
         {
             DateTime readDate;
-            var isRead = DaetTimeReader.TryGetDate(dataManager, readDateKeyName, out readDate);
+            var isRead = DateTimeReader.TryGetDate(dataManager, readDateKeyName, out readDate);
             var shouldRefresh = false;
 
             if (isRead)
@@ -260,7 +260,7 @@ namespace AddictionFree.Helpers
         private static int GetReadingIndex(IDataManager dataManager, string readDateKeyName, string indexKeyName, int readingsCount, bool shouldRefresh, out bool isRead)
         {
             DateTime readDate;
-            isRead = DaetTimeReader.TryGetDate(dataManager, readDateKeyName, out readDate);
+            isRead = DateTimeReader.TryGetDate(dataManager, readDateKeyName, out readDate);
 
             // Missing index starts at 0; the stored value grows without bound and is wrapped only
             // on return.

@@ -216,7 +216,7 @@ namespace AddictionFree.Droid.Code.Activities
                 // The streak is stored as a start date counted back from now in UTC; a streak of
                 // 10 gives a date ten days before the current moment.
                 DateTime bestDate = DateTime.UtcNow - TimeSpan.FromDays(currentStreak);
-                DaetTimeReader.SaveDate(dataManager, Constants.DataKeyNames.Progress.PLastDateTime, bestDate, true);
+                DateTimeReader.SaveDate(dataManager, Constants.DataKeyNames.Progress.PLastDateTime, bestDate, true);
                 dataManager.PutDouble(Constants.DataKeyNames.Progress.BestStreakCount, currentStreak);
                 dataManager.Remove(Constants.DataKeyNames.Progress.BadDaysCount);
                 Toast.MakeText(this, SettingsResources.SetCurrentStreakToast, ToastLength.Long).Show();

@@ -3,7 +3,7 @@ using System.Globalization;
 
 namespace AddictionFree.Model
 {
-    public static class DaetTimeReader
+    public static class DateTimeReader
     {
         private const string DateValuePrefix = "invariant_";
 
