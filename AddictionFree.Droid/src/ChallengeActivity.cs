@@ -25,13 +25,13 @@ namespace AddictionFree.Droid
 		/// date rather than trusting millisUntilFinished, so the display stays correct across timer
 		/// restarts.
 		/// </summary>
-		private class MyTimer : CountDownTimer
+		private class ChallengeTimer : CountDownTimer
 		{
 			readonly ChallengeTimerViews timerViews;
 			readonly ChallengeActivity activity;
 			readonly AppLanguage language;
 
-			public MyTimer(long millisInFuture, long countDownInterval, DateTime startDate, TimeSpan duration, ChallengeTimerViews timerViews, ChallengeActivity activity) : base(millisInFuture, countDownInterval)
+			public ChallengeTimer(long millisInFuture, long countDownInterval, DateTime startDate, TimeSpan duration, ChallengeTimerViews timerViews, ChallengeActivity activity) : base(millisInFuture, countDownInterval)
 			{
 				StartDate = startDate;
 				Duration = duration;
@@ -111,7 +111,7 @@ namespace AddictionFree.Droid
 
 		private IDataManager dataManager;
 		private ChallengeTimerViews timerViews;
-		private MyTimer timer;
+		private ChallengeTimer timer;
 
 		static ChallengeActivity()
 		{
@@ -286,7 +286,7 @@ namespace AddictionFree.Droid
 			// restarted by OnTimerFinish.
 			TimeSpan remainingTime = ChallengeCelebrationActivity.GetRemainingTime(duration, startDate);
 
-			timer = new MyTimer((long)Math.Min(remainingTime.TotalMilliseconds, MillisInDay), 1000, startDate, duration, timerViews, this);
+			timer = new ChallengeTimer((long)Math.Min(remainingTime.TotalMilliseconds, MillisInDay), 1000, startDate, duration, timerViews, this);
 			timer.Start();
 		}
 
@@ -311,7 +311,7 @@ namespace AddictionFree.Droid
 			// The finished timer is released before a new capped run is started for the rest of
 			// the time.
 			DisposeTimer();
-			timer = new MyTimer((long)Math.Min(remainingTime.TotalMilliseconds, MillisInDay), 1000, startDate, duration, timerViews, this);
+			timer = new ChallengeTimer((long)Math.Min(remainingTime.TotalMilliseconds, MillisInDay), 1000, startDate, duration, timerViews, this);
 			timer.Start();
 		}
 

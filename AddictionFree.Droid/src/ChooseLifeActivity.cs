@@ -36,7 +36,7 @@ namespace AddictionFree.Droid
             imageView.Click += (o, e) =>
             {
                 var dialogFragment = InfoDialogFragment.NewInstance(Misc.ChooseLifePositive_Title, Misc.ChooseLifePositive_Message);
-                dialogFragment.Show(SupportFragmentManager, "choose life negative image");
+                dialogFragment.Show(SupportFragmentManager, "choose life positive image");
             };
         }
 

@@ -55,9 +55,9 @@ namespace AddictionFree.Droid
 		/// </summary>
 		public void NoButton_Click()
 		{
-			var quotePage = new Intent(this, typeof(IntroQuestionActivity));
-			quotePage.PutExtra(Constants.ParameterNames.IntroQuestionIndex, 1);
-			StartActivity(quotePage);
+			var introQuestionIntent = new Intent(this, typeof(IntroQuestionActivity));
+			introQuestionIntent.PutExtra(Constants.ParameterNames.IntroQuestionIndex, 1);
+			StartActivity(introQuestionIntent);
 		}
 	}
 }

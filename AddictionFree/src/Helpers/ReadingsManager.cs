@@ -95,7 +95,7 @@ namespace AddictionFree.Helpers
         {
             if (shouldRefresh)
             {
-                RefreshVisbility(dataManager, allReadings);
+                RefreshVisibility(dataManager, allReadings);
             }
             else
             {
@@ -109,7 +109,7 @@ namespace AddictionFree.Helpers
             // No saved choice yet, so pick and save one now.
             if (string.IsNullOrWhiteSpace(visibleReadings))
             {
-                RefreshVisbility(dataManager, allReadings);
+                RefreshVisibility(dataManager, allReadings);
                 return;
             }
 
@@ -128,7 +128,7 @@ namespace AddictionFree.Helpers
         /// <summary>
         /// Shows one random long reading and two distinct short ones, saved as ids joined by ';'.
         /// </summary>
-        private static void RefreshVisbility(IDataManager dataManager, ReadingBase[] allReadings)
+        private static void RefreshVisibility(IDataManager dataManager, ReadingBase[] allReadings)
         {
             var visibilityItems = string.Empty;
 
@@ -162,8 +162,8 @@ namespace AddictionFree.Helpers
 
             if (isRead)
             {
-                var shouldRefreshLocal = GetLocalRefreshStartDate(dataManager, readDate.ToLocalTime());
-                shouldRefresh = DateTime.Now >= shouldRefreshLocal;
+                var refreshStartDateLocal = GetLocalRefreshStartDate(dataManager, readDate.ToLocalTime());
+                shouldRefresh = DateTime.Now >= refreshStartDateLocal;
             }
 
             return shouldRefresh;

@@ -91,9 +91,9 @@ namespace AddictionFree.Droid.Code.Activities
 
                 Intent intent = new Intent(this, typeof(PasscodeActivity));
                 intent.PutExtra(Constants.ParameterNames.Passcode, passcode);
-                string verifyOperation = isNewPasscode ? PasscodeActivity.SetPasscodeOperation : PasscodeActivity.RemovePasscodeOperation;
+                string passcodeOperation = isNewPasscode ? PasscodeActivity.SetPasscodeOperation : PasscodeActivity.RemovePasscodeOperation;
                 int requestCode = isNewPasscode ? SetPasscodeRequestCode : RemovePasscodeRequestCode;
-                intent.PutExtra(Constants.ParameterNames.PasscodeOperation, verifyOperation);
+                intent.PutExtra(Constants.ParameterNames.PasscodeOperation, passcodeOperation);
                 StartActivityForResult(intent, requestCode);
             };
 
@@ -215,8 +215,8 @@ namespace AddictionFree.Droid.Code.Activities
                 ChallengeActivity.ResetChallenge(dataManager);
                 // The streak is stored as a start date counted back from now in UTC; a streak of
                 // 10 gives a date ten days before the current moment.
-                DateTime bestDate = DateTime.UtcNow - TimeSpan.FromDays(currentStreak);
-                DateTimeReader.SaveDate(dataManager, Constants.DataKeyNames.Progress.PLastDateTime, bestDate, true);
+                DateTime reportedPDate = DateTime.UtcNow - TimeSpan.FromDays(currentStreak);
+                DateTimeReader.SaveDate(dataManager, Constants.DataKeyNames.Progress.PLastDateTime, reportedPDate, true);
                 dataManager.PutDouble(Constants.DataKeyNames.Progress.BestStreakCount, currentStreak);
                 dataManager.Remove(Constants.DataKeyNames.Progress.BadDaysCount);
                 Toast.MakeText(this, SettingsResources.SetCurrentStreakToast, ToastLength.Long).Show();
