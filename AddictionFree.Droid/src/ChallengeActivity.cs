@@ -115,18 +115,16 @@ namespace AddictionFree.Droid
 
 		static ChallengeActivity()
 		{
-			var c = new List<ChallengeInfo>();
-			c.Add(new ChallengeInfo(TimeSpan.FromDays(1), ChallengeResources.OneDay, Resource.Id.ChallengeOneDayRewardLayout));
-			c.Add(new ChallengeInfo(TimeSpan.FromDays(3), ChallengeResources.ThreeDays, Resource.Id.ChallengeThreeDaysRewardLayout));
-			c.Add(new ChallengeInfo(TimeSpan.FromDays(7), ChallengeResources.OneWeek, Resource.Id.ChallengeOneWeekRewardLayout));
-			c.Add(new ChallengeInfo(TimeSpan.FromDays(14), ChallengeResources.TwoWeeks, Resource.Id.ChallengeTwoWeeksRewardLayout));
-			c.Add(new ChallengeInfo(TimeSpan.FromDays(30), ChallengeResources.OneMonth, Resource.Id.ChallengeOneMonthRewardLayout));
-			c.Add(new ChallengeInfo(TimeSpan.FromDays(90), ChallengeResources.ThreeMonths, Resource.Id.ChallengeThreeMonthsRewardLayout));
-			c.Add(new ChallengeInfo(TimeSpan.FromDays(150), ChallengeResources.FiveMonths, Resource.Id.ChallengeFiveMonthsRewardLayout));
-			c.Add(new ChallengeInfo(TimeSpan.FromDays(365), ChallengeResources.OneYear, Resource.Id.ChallengeOneYearRewardLayout));
-			c.Add(new ChallengeInfo(TimeSpan.FromDays(5 * 365), ChallengeResources.FiveYears, Resource.Id.ChallengeFiveYearsRewardLayout));
-
-			challenges = c;
+			challenges = new List<ChallengeInfo>();
+			challenges.Add(new ChallengeInfo(TimeSpan.FromDays(1), ChallengeResources.OneDay, Resource.Id.ChallengeOneDayRewardLayout));
+			challenges.Add(new ChallengeInfo(TimeSpan.FromDays(3), ChallengeResources.ThreeDays, Resource.Id.ChallengeThreeDaysRewardLayout));
+			challenges.Add(new ChallengeInfo(TimeSpan.FromDays(7), ChallengeResources.OneWeek, Resource.Id.ChallengeOneWeekRewardLayout));
+			challenges.Add(new ChallengeInfo(TimeSpan.FromDays(14), ChallengeResources.TwoWeeks, Resource.Id.ChallengeTwoWeeksRewardLayout));
+			challenges.Add(new ChallengeInfo(TimeSpan.FromDays(30), ChallengeResources.OneMonth, Resource.Id.ChallengeOneMonthRewardLayout));
+			challenges.Add(new ChallengeInfo(TimeSpan.FromDays(90), ChallengeResources.ThreeMonths, Resource.Id.ChallengeThreeMonthsRewardLayout));
+			challenges.Add(new ChallengeInfo(TimeSpan.FromDays(150), ChallengeResources.FiveMonths, Resource.Id.ChallengeFiveMonthsRewardLayout));
+			challenges.Add(new ChallengeInfo(TimeSpan.FromDays(365), ChallengeResources.OneYear, Resource.Id.ChallengeOneYearRewardLayout));
+			challenges.Add(new ChallengeInfo(TimeSpan.FromDays(5 * 365), ChallengeResources.FiveYears, Resource.Id.ChallengeFiveYearsRewardLayout));
 		}
 
 		protected override void OnCreate(Bundle bundle)

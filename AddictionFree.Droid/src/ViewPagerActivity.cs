@@ -64,24 +64,22 @@ namespace AddictionFree.Droid
 			var dots = new ImageView[pages.Length];
 			for (var i = 0; i < pages.Length; i++)
 			{
-				// Copies the loop variable so each dot is addressed by its own index.
-				var iterator = i;
-				dots[iterator] = new ImageView(this);
+				dots[i] = new ImageView(this);
 				var resourceId = Resource.Drawable.circle_gray;
 				// The first dot starts purple because the pager opens on page 0.
-				if (iterator == 0)
+				if (i == 0)
 				{
 					resourceId = Resource.Drawable.circle_purple;
 				}
 
 				var drawable = Android.Support.V4.Content.Res.ResourcesCompat.GetDrawable(Resources, resourceId, null);
 
-				dots[iterator].SetImageDrawable(drawable);
+				dots[i].SetImageDrawable(drawable);
 
 				var layoutParams = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent);
 				layoutParams.SetMargins(4, 0, 4, 0);
 
-				paginationLayout.AddView(dots[iterator], layoutParams);
+				paginationLayout.AddView(dots[i], layoutParams);
 			}
 
 			viewPager.AddOnPageChangeListener(new OnPageChangeListener(pages, dots, Resources, nextButton));
@@ -106,9 +104,7 @@ namespace AddictionFree.Droid
 				var key = string.Format(CultureInfo.InvariantCulture, "Pages{0}_{1}", index, i);
 				// The lower-cased key names the page and its Title and Text resources are looked
 				// up with the original casing.
-				var viewpager = new IntroPage(key.ToLowerInvariant(), Intro.ResourceManager.GetString($"{key}_Title"), Intro.ResourceManager.GetString($"{key}_Text"));
-
-				pages[i - 1] = viewpager;
+				pages[i - 1] = new IntroPage(key.ToLowerInvariant(), Intro.ResourceManager.GetString($"{key}_Title"), Intro.ResourceManager.GetString($"{key}_Text"));
 			}
 
 			return pages;

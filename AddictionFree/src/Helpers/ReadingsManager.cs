@@ -284,9 +284,8 @@ namespace AddictionFree.Helpers
         public static string FormatLong(string longReading)
         {
             // Doubles line breaks into paragraph gaps and adds the footer after a blank gap.
-            var src = longReading.Replace("\r\n", "\r\n\r\n") +
+            return longReading.Replace("\r\n", "\r\n\r\n") +
                 "\r\n\r\n\r\n" + Misc.ReadingFooter;
-            return src;
         }
     }
 }

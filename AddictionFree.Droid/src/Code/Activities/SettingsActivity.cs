@@ -186,14 +186,12 @@ namespace AddictionFree.Droid.Code.Activities
 
         private void ResetButton_Click(object sender, EventArgs e)
         {
-            ResetDialogFragment addBadDaysDialogFragment = ResetDialogFragment.NewInstance();
-            addBadDaysDialogFragment.Show(FragmentManager, "resetDialogs");
+            ResetDialogFragment.NewInstance().Show(FragmentManager, "resetDialogs");
         }
 
         private void CurrentStreakButton_Click(object sender, EventArgs e)
         {
-            CurrentStreakDialogFragment addBadDaysDialogFragment = CurrentStreakDialogFragment.NewInstance();
-            addBadDaysDialogFragment.Show(FragmentManager, "currentStreakDialog");
+            CurrentStreakDialogFragment.NewInstance().Show(FragmentManager, "currentStreakDialog");
         }
 
         internal void ResetAllData()
@@ -259,7 +257,7 @@ namespace AddictionFree.Droid.Code.Activities
             passcodeCheckBox.Checked = passcodeApplied;
 
             CheckBox reminderCheckBox = FindViewById<CheckBox>(Resource.Id.reminderCheckBox);
-            reminderCheckBox.Checked = reminderHourOfDay != -1;
+            reminderCheckBox.Checked = reminderApplied;
 
             Button resetButton = FindViewById<Button>(Resource.Id.resetButton);
             resetButton.Enabled = true;
