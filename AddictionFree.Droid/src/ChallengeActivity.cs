@@ -219,7 +219,7 @@ namespace AddictionFree.Droid
 
 			LinearLayout daysLayout = FindViewById<LinearLayout>(Resource.Id.daysLayout);
 			var daysTitleTextView = daysLayout.FindViewById<TextView>(Resource.Id.countersTitle);
-			var counterColor = Color.Rgb(250, 45, 101);
+			var counterColor = Color.Rgb(CustomColor.DarkPink.Red, CustomColor.DarkPink.Green, CustomColor.DarkPink.Blue);
 			daysTitleTextView.Text = ChallengeResources.Day;
 			daysTitleTextView.SetTextColor(counterColor);
 			TextView daysText = daysLayout.FindViewById<TextView>(Resource.Id.countersNumber);
