@@ -7,9 +7,9 @@ using Android.Views;
 using Xunit;
 using Keys = AddictionFree.Constants.DataKeyNames;
 
-namespace AddictionFree.Tests.Jobs
+namespace AddictionFree.Tests.Screens
 {
-    public class HomeTests : JobTest
+    public class HomeTests : ScreenTest
     {
         void Onboarded(double days, double lastCheckinDaysAgo = 2)
         {

@@ -6,9 +6,9 @@ using Android.Widget;
 using Xamarin.InAppBilling;
 using Xunit;
 
-namespace AddictionFree.Tests.Jobs
+namespace AddictionFree.Tests.Screens
 {
-    public class OnboardingTests : JobTest
+    public class OnboardingTests : ScreenTest
     {
         [Fact]
         public void TwelveAnswersCountUpToTheScoreThenContinueToTheIntro()

@@ -1,8 +1,8 @@
 using Xunit;
 
-namespace AddictionFree.Tests.Jobs
+namespace AddictionFree.Tests.Screens
 {
-    public class SignInTests : JobTest
+    public class SignInTests : ScreenTest
     {
         void Submit(string button, params (string Field, string Text)[] fields)
         {

@@ -7,9 +7,9 @@ using Android.Views;
 using Xunit;
 using Keys = AddictionFree.Constants.DataKeyNames;
 
-namespace AddictionFree.Tests.Jobs
+namespace AddictionFree.Tests.Screens
 {
-    public class SettingsTests : JobTest
+    public class SettingsTests : ScreenTest
     {
         static readonly string[] Keypad = { "4/passcodeButtonMiddle", "1/passcodeButtonLeft", "1/passcodeButtonMiddle", "1/passcodeButtonRight", "2/passcodeButtonLeft", "2/passcodeButtonMiddle", "2/passcodeButtonRight", "3/passcodeButtonLeft", "3/passcodeButtonMiddle", "3/passcodeButtonRight" };
 

@@ -6,9 +6,9 @@ using AddictionFree.Model;
 using Android.Host;
 using Android.Widget;
 
-namespace AddictionFree.Tests.Jobs
+namespace AddictionFree.Tests.Screens
 {
-    public abstract class JobTest : IDisposable
+    public abstract class ScreenTest : IDisposable
     {
         protected readonly Device Device = new Device(Path.Combine(Path.GetTempPath(), "addictionfree-tests", Guid.NewGuid().ToString("N")));
 

@@ -5,9 +5,9 @@ using Android.Views;
 using Xunit;
 using Keys = AddictionFree.Constants.DataKeyNames;
 
-namespace AddictionFree.Tests.Jobs
+namespace AddictionFree.Tests.Screens
 {
-    public class ChallengeTests : JobTest
+    public class ChallengeTests : ScreenTest
     {
         void LaunchHome()
         {

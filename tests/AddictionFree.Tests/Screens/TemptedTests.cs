@@ -8,9 +8,9 @@ using Android.Views;
 using Xunit;
 using Keys = AddictionFree.Constants.DataKeyNames;
 
-namespace AddictionFree.Tests.Jobs
+namespace AddictionFree.Tests.Screens
 {
-    public class TemptedTests : JobTest
+    public class TemptedTests : ScreenTest
     {
         void LaunchHome()
         {

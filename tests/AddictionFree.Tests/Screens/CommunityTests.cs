@@ -11,9 +11,9 @@ using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
 using Xunit;
 
-namespace AddictionFree.Tests.Jobs
+namespace AddictionFree.Tests.Screens
 {
-    public class CommunityTests : JobTest
+    public class CommunityTests : ScreenTest
     {
         const string EndpointSetting = "ADDICTIONFREE_COMMUNITY_ENDPOINT";
 

@@ -1,8 +1,8 @@
 using Xunit;
 
-namespace AddictionFree.Tests.Jobs
+namespace AddictionFree.Tests.Screens
 {
-    public class LaunchTests : JobTest
+    public class LaunchTests : ScreenTest
     {
         [Fact]
         public void FirstLaunchAsksLanguageThenOffersTheQuizAndNoLeadsToTheFirstIntroQuestion()
